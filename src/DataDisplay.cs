@@ -10,6 +10,9 @@ public class DataDisplay : MonoBehaviour
 
     private void Awake()
     {
+        totalScore.text = PlayerPrefs.GetInt("totalScore", 0).ToString();
+        // "Last" holds the next level as e.g. "CurrencyLevel7", shown through its key "lv7".
+        currentLevel.text = ConvertFromData(PlayerPrefs.GetString("Last", "CurrencyLevel1").Replace("CurrencyLevel", "lv"));
     }
 
     private void Start()

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Any trigger entry ends the run as a loss and plays the death sound.
+/// Any trigger entry offers the revive, after which the run ends as a loss, and plays the death sound.
 /// </summary>
 public class DeathZone : MonoBehaviour
 {

@@ -193,7 +193,8 @@ public class GameManager : MonoBehaviour
     public void TryToLose()
     {
         PlayerPrefs.SetInt("LastLoseScore", score);
-        Lose();
+        loseAdsPanel.SetActive(true);
+        StartCoroutine(AdsCount());
     }
 
     /// <summary>

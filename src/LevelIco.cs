@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Level button that reads the star count saved under the level name plus "stars" and shows a lock
-/// or lit stars.
+/// Level button that reads the result GameData saved under the level name (stars plus one) and shows
+/// a lock or lit stars.
 /// </summary>
 public class LevelIco : MonoBehaviour
 {
@@ -24,7 +24,7 @@ public class LevelIco : MonoBehaviour
     {
         soundPlayer = FindObjectOfType<SoundPlayer>();
 
-        int stars = PlayerPrefs.GetInt(levelName + "stars", -1);
+        int stars = PlayerPrefs.GetInt(levelName, 0) - 1;
         // A missing entry (-1) means locked; 0 means unlocked with no stars.
         if (stars == -1)
         {
