@@ -41,6 +41,7 @@ public static class Host
     public static void BuildScene()
     {
         Engine.Reset();
+        landed = null;
         Resources.Register("MyPrefabs/UI/MainGameUIForm", BuildGameForm);
         Resources.Register("MyPrefabs/UI/MainMenu", BuildMainMenu);
         Resources.Register("MyPrefabs/UI/Levels", BuildLevels);

@@ -62,7 +62,7 @@ namespace UnityEngine
         internal Func<GameObject> builder;
         bool active = true;
 
-        public GameObject(string name = "New Game Object")
+        public GameObject(string name)
         {
             this.name = name;
             transform = AddComponent<Transform>();

@@ -60,8 +60,6 @@ namespace UnityEngine
             currentVelocity = (currentVelocity - omega * temp) * decay;
             return target + (change + temp) * decay;
         }
-
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
     public struct Quaternion
