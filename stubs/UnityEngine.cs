@@ -109,8 +109,7 @@ namespace UnityEngine
         {
             foreach (Component component in components.ToArray())
             {
-                MethodInfo method = component.GetType().GetMethod(methodName, Engine.Flags);
-                method?.Invoke(component, method.GetParameters().Length == 0 ? null : new[] { value });
+                Engine.Send(component, methodName, value);
             }
         }
 
@@ -260,9 +259,13 @@ namespace UnityEngine
             Resources.prefabs.Clear();
         }
 
-        internal static void Send(Component component, string method)
+        /// <summary>
+        /// Calls the named method, public or not, if the component has it; the value goes to a method that takes one.
+        /// </summary>
+        internal static void Send(Component component, string methodName, object value = null)
         {
-            component.GetType().GetMethod(method, Flags)?.Invoke(component, null);
+            MethodInfo method = component.GetType().GetMethod(methodName, Flags);
+            method?.Invoke(component, method.GetParameters().Length == 0 ? null : new[] { value });
         }
 
         internal static void AwakePending()
