@@ -115,7 +115,7 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt(CurrencyLevel + currencyLevel + "Score", score);
         }
 
-        PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore", 0) + score);
+        PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore", 0) + score - lastLevelScore);
 
         // Unlocks the next level with a zero-star entry only if it has none, so an earlier result
         // is kept.
@@ -173,10 +173,7 @@ public class GameManager : MonoBehaviour
 
         losePanel.GetComponent<LoseUIPanel>().ShowGetScore(score);
 
-        // Takes the digits after the last 'l' of the stored key, e.g. "CurrencyLevel7" gives 7.
-        string[] last = PlayerPrefs.GetString("Last", "CurrencyLevel1").Split(new char[] { 'l' });
-
-        losePanel.GetComponent<LoseUIPanel>().ShowCurrencyGuanQia(System.Convert.ToInt16(last[last.Length - 1]));
+        losePanel.GetComponent<LoseUIPanel>().ShowCurrencyGuanQia(currencyLevel);
 
         int bestScore = PlayerPrefs.GetInt("GameBestScores", 0);
         if (bestScore < score)
@@ -315,6 +312,8 @@ public class GameManager : MonoBehaviour
 
     public void OnLevelsButtonClickHandler()
     {
+        PlayerPrefs.SetInt("GameVectoryGetScore", 0);
+
         GameRootManager.instance.LoadUIForms("Levels");
         DestroyImmediate(gameObject);
     }

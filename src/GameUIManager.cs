@@ -55,7 +55,7 @@ public class GameUIManager : MonoBehaviour
             uiFormDictionary.Add(UIFormName, gameObj);
         }
 
-        gameObject.SetActive(true);
+        gameObj.SetActive(true);
         return gameObj;
     }
 

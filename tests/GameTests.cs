@@ -142,6 +142,8 @@ public class GameTests
         Play("click OnNextLevelButtonClickHandler");
         Assert.Equal(30, Manager.score);
         Assert.Equal(3, Manager.figures);
+        Play("tap", "land 1", "right", "land 2", "left", "land 3", "wait 2");
+        Assert.Equal(75, PlayerPrefs.GetInt("totalScore"));
     }
 
     [Fact]
@@ -156,7 +158,8 @@ public class GameTests
     public void FallingOffersTheReviveThenLoses()
     {
         PlayerPrefs.SetInt("GameVectoryGetScore", 50);
-        Play("play", "land 1", "fall");
+        PlayerPrefs.SetString("Last", "CurrencyLevel2");
+        Play("level 1", "land 1", "fall");
         Assert.Contains("sound: death", output.ToString());
         Assert.EndsWith("Revive Panel", Host.Screen());
         Play("wait 2.6");
@@ -203,15 +206,18 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData("OnTryAgainButtonClickHandler", "[MainGameUIForm]", "analytics: GameOnceMore")]
-    [InlineData("OnReTryButtonClickHandler", "[MainGameUIForm]", "")]
-    [InlineData("OnNextLevelButtonClickHandler", "[MainGameUIForm]", "analytics: NextLevel")]
-    [InlineData("OnHomeButtonClickHandler", "[MainMenu]", "")]
-    [InlineData("OnSettingButtonClickHandler", "[Settings]", "")]
-    [InlineData("OnLevelsButtonClickHandler", "[Levels]", "")]
-    public void LeavingTheLevelOpensTheNamedFormAlone(string button, string form, string reported)
+    [InlineData("OnTryAgainButtonClickHandler", "[MainGameUIForm]", "analytics: GameOnceMore", 0)]
+    [InlineData("OnReTryButtonClickHandler", "[MainGameUIForm]", "", 0)]
+    [InlineData("OnNextLevelButtonClickHandler", "[MainGameUIForm]", "analytics: NextLevel", 30)]
+    [InlineData("OnHomeButtonClickHandler", "[MainMenu]", "", 0)]
+    [InlineData("OnSettingButtonClickHandler", "[Settings]", "", 0)]
+    [InlineData("OnLevelsButtonClickHandler", "[Levels]", "", 0)]
+    public void LeavingTheLevelOpensTheNamedFormAlone(string button, string form, string reported, int carried)
     {
-        Play("level 2", "land 1", "click " + button);
+        Play("level 2", "land 1");
+        PlayerPrefs.SetInt("GameVectoryGetScore", 30);
+        Play("click " + button);
+        Assert.Equal(carried, PlayerPrefs.GetInt("GameVectoryGetScore"));
         Assert.StartsWith(form, Host.Screen());
         Assert.Equal(1, Count(Host.Screen(), "["));
         Assert.Contains(reported, output.ToString());
@@ -304,7 +310,9 @@ public class GameTests
         GameUIManager manager = holder.AddComponent<GameUIManager>();
         Engine.Frame(Host.FrameTime);
         GameObject settings = manager.LoadGameUIForm("Settings");
+        settings.SetActive(false);
         Assert.Same(settings, manager.LoadGameUIForm("Settings"));
+        Assert.True(settings.activeSelf);
         settings.transform.SetParent(holder.transform);
         manager.player = new GameObject("Player");
         manager.DestroyAllChild();
