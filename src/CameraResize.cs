@@ -9,7 +9,7 @@ public class CameraResize : MonoBehaviour
     public Transform bg;
     private bool resize;
 
-    private float originalSize = 16f;
+    private float targetSize = 16f;
 
     private float startOrthographicSize;
     public static CameraResize instance;
@@ -44,11 +44,11 @@ public class CameraResize : MonoBehaviour
                 // it returns to the level's own size.
                 if (timer <= 0)
                 {
-                    originalSize = startOrthographicSize;
+                    targetSize = startOrthographicSize;
                 }
                 else
                 {
-                    originalSize = 25f;
+                    targetSize = 25f;
                 }
 
 
@@ -66,7 +66,7 @@ public class CameraResize : MonoBehaviour
                     // The third argument is clamped to 0..1, so with resizetime 3 this sets the
                     // size outright rather than easing.
                     Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize,
-                        originalSize, resizetime);
+                        targetSize, resizetime);
                     float scaled = Camera.main.orthographicSize / 16 * 2;
                     bg.localScale = new Vector3(scaled, scaled, scaled);
                 }

@@ -11,7 +11,7 @@ public class Figure : MonoBehaviour
 
     [SerializeField] GameObject particles;
 
-    bool isActiveted;
+    bool isActivated;
 
     SoundPlayer soundPlayer;
 
@@ -39,10 +39,10 @@ public class Figure : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         // A figure counts only once, so repeated landings add no score.
-        if (!isActiveted)
+        if (!isActivated)
         {
             soundPlayer.PlaySound(SoundPlayer.SoundType.figure);
-            isActiveted = true;
+            isActivated = true;
             GetComponent<SpriteRenderer>().sprite = activeSprite;
             if (particles != null)
                 particles.SetActive(true);
@@ -59,7 +59,7 @@ public class Figure : MonoBehaviour
                 FindObjectOfType<GameManager>().score += 20;
                 FindObjectOfType<GameManager>().maxScore += 5;
             }
-            GameManager.instance.ShowCurrencyScores();
+            GameManager.instance.ShowCurrentScores();
         }
     }
 }

@@ -31,14 +31,14 @@ public class GameManager : MonoBehaviour
 
     public int score;
     public int stars;
-    int currencyLevel;
+    int currentLevel;
     public float maxScore;
 
     public bool playerWon;
 
     [HideInInspector] public int figures;
     int totalScore;
-    Figure[] level;
+    Figure[] levelFigures;
     [HideInInspector] public bool gameIsPause;
     public bool gameIsOver;
     bool init;
@@ -52,8 +52,8 @@ public class GameManager : MonoBehaviour
 
     public void Init()
     {
-        level = FindObjectsOfType<Figure>();
-        figures = level.Length;
+        levelFigures = FindObjectsOfType<Figure>();
+        figures = levelFigures.Length;
         // Every figure is worth 15 when lit by the player, so this is the base score for clearing
         // the level.
         maxScore = figures * 15;
@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour
         score += lastLevelScore;
         maxScore += score;
 
-        ShowCurrencyScores();
+        ShowCurrentScores();
     }
 
     private void Update()
@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void ShowCurrencyScores()
+    public void ShowCurrentScores()
     {
         scoreText.text = "分数 " + score;
     }
@@ -102,7 +102,7 @@ public class GameManager : MonoBehaviour
         SoundPlayer.instance.PlaySound(SoundPlayer.SoundType.win);
 
         // Keys take the form CurrencyLevel plus level number, e.g. CurrencyLevel3.
-        GameData.instance.Save(CurrencyLevel + currencyLevel, stars);
+        GameData.instance.Save(CurrencyLevel + currentLevel, stars);
 
         if (ServicesManager.instance != null)
         {
@@ -110,27 +110,27 @@ public class GameManager : MonoBehaviour
             ServicesManager.instance.ShowInterstitialUnityAds();
         }
 
-        if (score > PlayerPrefs.GetInt(CurrencyLevel + currencyLevel + "Score", 0))
+        if (score > PlayerPrefs.GetInt(CurrencyLevel + currentLevel + "Score", 0))
         {
-            PlayerPrefs.SetInt(CurrencyLevel + currencyLevel + "Score", score);
+            PlayerPrefs.SetInt(CurrencyLevel + currentLevel + "Score", score);
         }
 
         PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore", 0) + score - lastLevelScore);
 
         // Unlocks the next level with a zero-star entry only if it has none, so an earlier result
         // is kept.
-        int value = PlayerPrefs.GetInt(CurrencyLevel + (currencyLevel + 1), 0);
+        int value = PlayerPrefs.GetInt(CurrencyLevel + (currentLevel + 1), 0);
 
         if (value == 0)
         {
-            GameData.instance.Save(CurrencyLevel + (currencyLevel + 1), 0);
+            GameData.instance.Save(CurrencyLevel + (currentLevel + 1), 0);
         }
 
         yield return new WaitForSeconds(1);
 
         wonPanel.SetActive(true);
 
-        int score1 = PlayerPrefs.GetInt(CurrencyLevel + currencyLevel + "Score",score);
+        int score1 = PlayerPrefs.GetInt(CurrencyLevel + currentLevel + "Score",score);
         wonPanel.GetComponent<WinPanel>().ShowScoreImage(score1);
 
         int bestScore = PlayerPrefs.GetInt("GameBestScores", 0);
@@ -141,13 +141,13 @@ public class GameManager : MonoBehaviour
         }
         wonPanel.GetComponent<WinPanel>().ShowBestScoreImage(bestScore);
 
-        wonPanel.GetComponent<WinPanel>().ShowGuanQia(currencyLevel);
+        wonPanel.GetComponent<WinPanel>().ShowGuanQia(currentLevel);
 
-        PlayerPrefs.SetString("Last", CurrencyLevel + (currencyLevel + 1));
+        PlayerPrefs.SetString("Last", CurrencyLevel + (currentLevel + 1));
 
         gamePanel.SetActive(false);
 
-        starBar.ShowStars(currencyLevel);
+        starBar.ShowStars(currentLevel);
 
         // Carries this level's score into the next one; every loss, retry and menu exit clears it
         // to 0.
@@ -173,7 +173,7 @@ public class GameManager : MonoBehaviour
 
         losePanel.GetComponent<LoseUIPanel>().ShowGetScore(score);
 
-        losePanel.GetComponent<LoseUIPanel>().ShowCurrencyGuanQia(currencyLevel);
+        losePanel.GetComponent<LoseUIPanel>().ShowCurrentGuanQia(currentLevel);
 
         int bestScore = PlayerPrefs.GetInt("GameBestScores", 0);
         if (bestScore < score)
@@ -222,11 +222,11 @@ public class GameManager : MonoBehaviour
 
         yield return new WaitForSeconds(adsWaitTime / 2);
 
-        StartCoroutine(ShowCoinsButton());
+        StartCoroutine(WaitAndLose());
         coinsRespwnButton.SetActive(true);
     }
 
-    IEnumerator ShowCoinsButton()
+    IEnumerator WaitAndLose()
     {
         yield return new WaitForSeconds(adsWaitTime / 2);
         loseAdsPanel.SetActive(false);
@@ -327,7 +327,7 @@ public class GameManager : MonoBehaviour
 
         DestroyImmediate(gameObject);
 
-        GameRootManager.instance.LoadUIForms("MainGameUIForm").GetComponent<MainGameUIForm>().LoadLevelsGame(currencyLevel);
+        GameRootManager.instance.LoadUIForms("MainGameUIForm").GetComponent<MainGameUIForm>().LoadLevelsGame(currentLevel);
     }
 
     public void LoadLevelMap(int levelNumber)
@@ -347,7 +347,7 @@ public class GameManager : MonoBehaviour
         // entry for every map.
         playerTransform.position = PlayerPositionManager.instance.playerPosition[levelNumber];
 
-        currencyLevel = levelNumber;
+        currentLevel = levelNumber;
         Init();
         CameraResize.instance.Init(levelNumber);
     }

@@ -15,7 +15,7 @@ public class LoseUIPanel : MonoBehaviour
         scoreText.text = score.ToString();
     }
 
-    public void ShowCurrencyGuanQia(int level)
+    public void ShowCurrentGuanQia(int level)
     {
         guanQiaText.text = level.ToString();
     }
