@@ -66,7 +66,7 @@ public class ADsManager : MonoBehaviour
     //显示banner
     public void Banner()
     {
-        if (showADs==true)
+        if (showADs)
         {
             TJAds.ShowBanner(new TJAds.Param { place = TJAds.Place.BOTTOM });
         }
@@ -75,7 +75,7 @@ public class ADsManager : MonoBehaviour
     //插屏
     public void Reward()
     {
-        if(showADs==true)
+        if(showADs)
         {
             TJAds.ShowNormal(new TJAds.Param { });
         }

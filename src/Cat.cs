@@ -89,7 +89,6 @@ public class Cat : MonoBehaviour
         if (jumpCount == 0)
         {
             tail.material.color = Color.white;
-            tail.material.color = Color.white;
             mySprite.color = Color.white;
         }
 
@@ -125,9 +124,7 @@ public class Cat : MonoBehaviour
 
             // The cat is turned to stand along the surface normal of the first contact point.
             ContactPoint2D contact = collision.contacts[0];
-            Quaternion rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
-
-            transform.rotation = rot;
+            transform.rotation = Quaternion.FromToRotation(Vector3.up, contact.normal);
 
             // Parenting to the figure lets the cat follow the figure's motion.
             gameObject.transform.SetParent(collision.gameObject.transform);

@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour
 
         // Example: carry 100, 4 figures gives maxScore 160; at score 130 the bar fills 30 / 60 =
         // 0.5.
-        fillImage.fillAmount = (float)(score - lastLevelScore) / (float)(maxScore - lastLevelScore);
+        fillImage.fillAmount = (score - lastLevelScore) / (maxScore - lastLevelScore);
 
         // playerWon is set at the start of WinSteps, so the win sequence starts only once.
         if (figures <= 0 && !playerWon)
@@ -119,9 +119,7 @@ public class GameManager : MonoBehaviour
 
         // Unlocks the next level with a zero-star entry only if it has none, so an earlier result
         // is kept.
-        int value = PlayerPrefs.GetInt(CurrencyLevel + (currentLevel + 1), 0);
-
-        if (value == 0)
+        if (PlayerPrefs.GetInt(CurrencyLevel + (currentLevel + 1), 0) == 0)
         {
             GameData.instance.Save(CurrencyLevel + (currentLevel + 1), 0);
         }
@@ -130,8 +128,7 @@ public class GameManager : MonoBehaviour
 
         wonPanel.SetActive(true);
 
-        int score1 = PlayerPrefs.GetInt(CurrencyLevel + currentLevel + "Score",score);
-        wonPanel.GetComponent<WinPanel>().ShowScoreImage(score1);
+        wonPanel.GetComponent<WinPanel>().ShowScoreImage(PlayerPrefs.GetInt(CurrencyLevel + currentLevel + "Score", score));
 
         int bestScore = PlayerPrefs.GetInt("GameBestScores", 0);
         if (bestScore < score)
