@@ -22,19 +22,19 @@ public class ADsManager : MonoBehaviour
     private void Start()
     {
         
-        TJIap.Param ipa = new TJIap.Param();
+        TJIap.Param param = new TJIap.Param();
 
 
         // On the query-finished event every purchase reported is consumed, so owned products are
         // not kept across sessions.
-        ipa.cbi.Add(TJ.DevKit.EventType.结束, (List<TJIap.Param> list) => {
-            foreach (var i in list)
+        param.cbi.Add(TJ.DevKit.EventType.结束, (List<TJIap.Param> list) => {
+            foreach (var purchase in list)
             {
-                Debug.Log("restore = " + i.product.name + " = " + i.product.id);
-                TJIap.Consume(i);
+                Debug.Log("restore = " + purchase.product.name + " = " + purchase.product.id);
+                TJIap.Consume(purchase);
             }
         });
-        TJIap.QueryAll(ipa);
+        TJIap.QueryAll(param);
     }
 
     private bool showADs = true;

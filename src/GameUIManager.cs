@@ -43,16 +43,16 @@ public class GameUIManager : MonoBehaviour
         }
     }
 
-    public GameObject LoadGameUIForm(string UIFormName)
+    public GameObject LoadGameUIForm(string uiFormName)
     {
         GameObject gameObj;
 
         // Only the first request for a name loads the prefab; later ones return the cached
         // instance.
-        if (!uiFormDictionary.TryGetValue(UIFormName, out gameObj))
+        if (!uiFormDictionary.TryGetValue(uiFormName, out gameObj))
         {
-            gameObj = Instantiate(Resources.Load<GameObject>("MyPrefabs/UI/" + UIFormName));
-            uiFormDictionary.Add(UIFormName, gameObj);
+            gameObj = Instantiate(Resources.Load<GameObject>("MyPrefabs/UI/" + uiFormName));
+            uiFormDictionary.Add(uiFormName, gameObj);
         }
 
         gameObj.SetActive(true);
